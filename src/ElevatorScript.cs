@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class ElevatorScript : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        
+    }
+}
