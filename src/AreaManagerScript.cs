@@ -62,7 +62,7 @@ public class AreaManagerScript : MonoBehaviour
             return;
 
         // The counter rises before the checks. With numberOfAreasL1 = 3, calls 1 to 3 stay in
-        // level 1 and the 4th raises the level and resets the counter to 0.
+        // level 1 and the 4th raises the level and becomes area 1 of the new one.
         areaNumberInLevel++;
 
         if(currentLevel == 1 && areaNumberInLevel > numberOfAreasL1)
@@ -165,6 +165,6 @@ public class AreaManagerScript : MonoBehaviour
             currentLevel = 3;
         }
 
-        areaNumberInLevel = 0;
+        areaNumberInLevel = 1;
     }
 }

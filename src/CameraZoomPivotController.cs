@@ -6,10 +6,19 @@ public class CameraZoomPivotController : MonoBehaviour
     [SerializeField] private Transform playerTransform;
     [SerializeField] private Transform mainCameraPivot;
     [SerializeField] private float lookY = 1.5f;
+    private LayerMask wallMask;
+
+    void Awake()
+    {
+        // The stored setting outlives a scene load, so it is applied as the camera loads.
+        wallMask = mainCameraPivot.GetComponent<CameraMainPivot>().mask;
+        ConfigureNoclip();
+    }
 
     public void ConfigureNoclip()
     {
-
+        // With noclip on, the main pivot's wall check masks nothing, so walls no longer pull the camera in.
+        mainCameraPivot.GetComponent<CameraMainPivot>().mask = PlayerPrefs.GetInt("camera noclip") == 1 ? new LayerMask() : wallMask;
     }
 
     public void ToggleNoclip(InputAction.CallbackContext context)

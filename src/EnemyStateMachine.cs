@@ -371,7 +371,7 @@ public class EnemyStateMachine : MonoBehaviour
                 healthbarScript.DestroySelf();
 
                 audioSource.pitch = initPitch;
-                PlayAudio(hurtAudio);
+                PlayAudio(deathAudio);
             }
             else
             {
@@ -379,7 +379,7 @@ public class EnemyStateMachine : MonoBehaviour
                 enemyMovementScript.BeginHurt(attackImpulse, collisionPoint);
 
                 audioSource.pitch = initPitch;
-                PlayAudio(deathAudio);
+                PlayAudio(hurtAudio);
             }
 
             // Restarts the timer so the hurt or death phases count from this hit.

@@ -200,14 +200,14 @@ public class PlayerStateMachine : MonoBehaviour
                 playerMovementScript.BeginDeath(attackImpulse,collisionPoint);
                 ResetTimer();
                 audioSource.pitch=1.1f;
-                PlayAudio(hurtAudio);
+                PlayAudio(deathAudio);
                 musicPlayerScript.StartCoroutine("DropBattleMusic");
                 DestroyEnemyHealthbars();
             }else{
                 playerState=State.Hurting_Moving;
                 playerMovementScript.BeginHurt(attackImpulse,collisionPoint);
                 audioSource.pitch=1.1f;
-                PlayAudio(deathAudio);
+                PlayAudio(hurtAudio);
                 ResetTimer();
             }
         }
@@ -224,9 +224,8 @@ public class PlayerStateMachine : MonoBehaviour
 
     public void RecoverHalfOfMissingLife(){
         float missingLife = statsData.GetMaxHealth() - statsData.GetHealth();
-        // Dividing by 1.3 gives about 77% of the missing health, rounded down. Example: 10 missing
-        // recovers floor(7.69) = 7.
-        float amountToRecover = missingLife / 1.3f;
+        // Half of the missing health, rounded down. Example: 10 missing recovers 5.
+        float amountToRecover = missingLife / 2f;
         amountToRecover = Mathf.Floor(amountToRecover); // Round down to nearest whole number
         statsData.RecoverHealth(amountToRecover);
     }

@@ -234,7 +234,7 @@ public class StatsData : MonoBehaviour
     }
 
     /// <summary>
-    /// The value is a speed multiplier: 0.5 halves attacking time and doubles animation speed. It
+    /// The value is a speed multiplier: 2 halves attacking time and doubles animation speed. It
     /// replaces the animator value instead of stacking, and zero would divide by zero.
     /// </summary>
     public void UpgradeAttackingSpeed(float percent)
@@ -254,14 +254,14 @@ public class StatsData : MonoBehaviour
     }
 
     /// <summary>
-    /// Walk and turn speed grow by 1 + value, so 0.2 makes 100 into 120; the animator receives the
-    /// raw value, not 1 + value.
+    /// Walk and turn speed grow by 1 + value, so 0.2 makes 100 into 120; the walk animation speeds
+    /// up by the same 1 + value.
     /// </summary>
     public void UpgradeWalkSpeed(float percent)
     {
         walkSpeed *= 1.0f + percent;
         turnSpeed *= 1.0f + percent;
-        playerAnimator.SetFloat("_walkSpeedMultiplier", percent);
+        playerAnimator.SetFloat("_walkSpeedMultiplier", 1.0f + percent);
     }
 
     /// <summary>

@@ -31,19 +31,19 @@ public class UpgradeData : MonoBehaviour
     private Upgrade largeDashSpeedUpgrade = new Upgrade(0.0f, 0.0f, 0.0f, 0.0f, 0.0f, 5.0f, 0.0f, 0.0f, 0.0f, "Your dash is much faster.");
 
     /// <summary>
-    /// For attack speed, values under 1 make attacks slower: 0.2 gives 5 times the attacking time,
-    /// and only 1.0 leaves it unchanged.
+    /// For attack speed, values over 1 make attacks faster: 2.0 halves the attacking time, and
+    /// 1.0 would leave it unchanged.
     /// </summary>
-    private Upgrade basicAttackSpeedUpgrade = new Upgrade(0.0f, 0.0f, 0.0f, 0.0f, 0.0f, 0.0f, 0.2f, 0.0f, 0.0f, "Your attack is a bit faster.");
-    private Upgrade mediumAttackSpeedUpgrade = new Upgrade(0.0f, 0.0f, 0.0f, 0.0f, 0.0f, 0.0f, 0.5f, 0.0f, 0.0f, "Your attack is faster.");
-    private Upgrade largeAttackSpeedUpgrade = new Upgrade(0.0f, 0.0f, 0.0f, 0.0f, 0.0f, 0.0f, 1.0f, 0.0f, 0.0f, "Your attack is much faster.");
+    private Upgrade basicAttackSpeedUpgrade = new Upgrade(0.0f, 0.0f, 0.0f, 0.0f, 0.0f, 0.0f, 1.2f, 0.0f, 0.0f, "Your attack is a bit faster.");
+    private Upgrade mediumAttackSpeedUpgrade = new Upgrade(0.0f, 0.0f, 0.0f, 0.0f, 0.0f, 0.0f, 1.5f, 0.0f, 0.0f, "Your attack is faster.");
+    private Upgrade largeAttackSpeedUpgrade = new Upgrade(0.0f, 0.0f, 0.0f, 0.0f, 0.0f, 0.0f, 2.0f, 0.0f, 0.0f, "Your attack is much faster.");
 
     /// <summary>
-    /// For dash time, values under 1 shorten the dash, so 0.2 gives one fifth of the length.
+    /// For dash time, values over 1 lengthen the dash, so 2.0 gives twice the length.
     /// </summary>
-    private Upgrade basicDashTimeUpgrade = new Upgrade(0.0f, 0.0f, 0.0f, 0.0f, 0.0f, 0.0f, 0.0f, 0.2f, 0.0f, "Your dash is a bit longer.");
-    private Upgrade mediumDashTimeUpgrade = new Upgrade(0.0f, 0.0f, 0.0f, 0.0f, 0.0f, 0.0f, 0.0f, 0.5f, 0.0f, "Your dash is longer.");
-    private Upgrade largeDashTimeUpgrade = new Upgrade(0.0f, 0.0f, 0.0f, 0.0f, 0.0f, 0.0f, 0.0f, 1.0f, 0.0f, "Your dash is much longer.");
+    private Upgrade basicDashTimeUpgrade = new Upgrade(0.0f, 0.0f, 0.0f, 0.0f, 0.0f, 0.0f, 0.0f, 1.2f, 0.0f, "Your dash is a bit longer.");
+    private Upgrade mediumDashTimeUpgrade = new Upgrade(0.0f, 0.0f, 0.0f, 0.0f, 0.0f, 0.0f, 0.0f, 1.5f, 0.0f, "Your dash is longer.");
+    private Upgrade largeDashTimeUpgrade = new Upgrade(0.0f, 0.0f, 0.0f, 0.0f, 0.0f, 0.0f, 0.0f, 2.0f, 0.0f, "Your dash is much longer.");
 
     private Upgrade basicWalkSpeedUpgrade = new Upgrade(0.0f, 0.0f, 0.0f, 0.0f, 0.0f, 0.0f, 0.0f, 0.0f, 0.2f, "You walk a bit faster.");
     private Upgrade mediumWalkSpeedUpgrade = new Upgrade(0.0f, 0.0f, 0.0f, 0.0f, 0.0f, 0.0f, 0.0f, 0.0f, 0.5f, "You walk faster.");
@@ -58,9 +58,9 @@ public class UpgradeData : MonoBehaviour
     // Combination upgrades:
     private Upgrade combinationOneUpgrade = new Upgrade(0.0f, 0.0f, 0.0f, 30.0f, 0.0f, 0.0f, 0.5f, 0.0f, 0.0f, "Your attack is more powerful, but also slower.");
     /// <summary>
-    /// Walk speed still rises by 75 percent here, since StatsData multiplies by 1 + 0.75.
+    /// Walk speed drops to 0.75 times here, since StatsData multiplies by 1 + (-0.25).
     /// </summary>
-    private Upgrade combinationTwoUpgrade = new Upgrade(0.0f, 0.0f, 0.0f, 0.0f, 0.0f, 1.5f, 0.0f, 0.0f, 0.75f, "Your dash is faster, but your walk speed is slower.");
+    private Upgrade combinationTwoUpgrade = new Upgrade(0.0f, 0.0f, 0.0f, 0.0f, 0.0f, 1.5f, 0.0f, 0.0f, -0.25f, "Your dash is faster, but your walk speed is slower.");
     /// <summary>
     /// Lowering max health leaves current health above it until the next heal clamps it.
     /// </summary>
