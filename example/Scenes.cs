@@ -135,7 +135,7 @@ public static class Scenes
         startingArea.AddComponent<AreaScript>();
         AreaMusic("Area Music", startingArea.transform, "Level " + number + " Theme");
 
-        GameObject room = Room("Battle Room", startingArea.transform, new Vector3(0f, 0f, 12f), 8f);
+        GameObject room = Room("Battle Room", startingArea.transform, new Vector3(0f, 0f, 24f), 8f);
         Enemy("Grunt", room.transform, new Vector3(-2f, 0f, 2f), 0, 0, false, healthbarPrefab);
         Enemy("Charger", room.transform, new Vector3(2f, 0f, 2f), 1, 2, true, healthbarPrefab);
         Box("Pillar", room.transform, room.transform.position + new Vector3(0f, 1f, 0f), new Vector3(1f, 2f, 1f), false, null).layer = ObstaclesLayer;
@@ -183,6 +183,7 @@ public static class Scenes
         Add<TextureOffsetScipt>(water, ("xspeed", 0.1f), ("zspeed", 0.05f));
         Make("Billboard", null, new Vector3(0f, 2f, 20f)).AddComponent<LookAtCameraScript>();
         Make("Elevator", null, new Vector3(10f, 0f, 10f)).AddComponent<ElevatorScript>();
+        Make("Upgrades", null, Vector3.zero).AddComponent<UpgradeData>();
     }
 
     private static PauseScreenController PauseScreen()
