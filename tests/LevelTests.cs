@@ -208,9 +208,10 @@ public class LevelTests : Harness
     public void TheSceneryFollowsScrollsAndFacesTheCamera()
     {
         Start("Level_1");
-        Player.transform.position = new Vector3(4f, 3f, -2f);
         Type("look 300 100", "wait 10.1");
-        Assert.True(Object("Sky").transform.position == new Vector3(4f, 0f, -2f));
+        Player.transform.position = new Vector3(4f, 3f, -2f);
+        Type("wait 0.02");
+        Assert.True(Object("Sky").transform.position == new Vector3(4f, 0f, -2f) && Player.transform.position.y > 2f);
         Vector2 offset = Object("Water").GetComponent<Renderer>().material.GetTextureOffset("_MainTex");
         Assert.InRange(offset.x, 0f, 0.02f);
         Assert.InRange(offset.y, 0.5f, 0.51f);

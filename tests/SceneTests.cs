@@ -13,15 +13,18 @@ public class SceneTests : Harness
     [Fact]
     public void ALoadCoversTheScreenSilencesMusicAndKeepsTheContainer()
     {
-        Start();
+        Start("Level_1");
         GameObject container = GameObject.FindWithTag("Persistent Container");
-        Type("wait 0.1", "submit");
+        Player.transform.position = new Vector3(0f, 0f, 21f);
+        Type("wait 0.6");
+        Assert.True(Object("Battle Music Source").GetComponent<AudioSource>().isPlaying);
+        Find<SceneLoaderScript>().ReturnToMainMenu();
         Assert.Equal(1f, PanelAlpha);
-        Assert.False(AreaMusicPlays);
+        Assert.False(AreaMusicPlays || Object("Battle Music Source").GetComponent<AudioSource>().isPlaying);
         Type("wait 0.4");
-        Assert.Equal("Level_1", Scene);
+        Assert.Equal("MainMenu", Scene);
         Assert.Equal(1f, PanelAlpha);
-        Assert.True(AreaMusicPlays);
+        Assert.Contains("music: Menu Theme 0.50", Game.Screen());
         Type("wait 0.8");
         Assert.Equal(0f, PanelAlpha);
         Assert.True(GameObject.FindWithTag("BlackPanel").GetComponent<BlackPanelController>().HasFinishedPlaying());
