@@ -152,7 +152,7 @@ public static class Scenes
         Add<BreakableObstacleScript>(obstacle, ("mesh", Make("Mesh", obstacle.transform, new Vector3(6f, 1f, 0f))),
             ("particles", Make("Particles", obstacle.transform, new Vector3(6f, 1f, 0f))), ("breakAudio", StandInHost.MakeClip("Rock Break")));
 
-        GameObject portal = Box("Next Level Portal", startingArea.transform, new Vector3(8f, 1f, -8f), new Vector3(1f, 2f, 1f), true, null);
+        GameObject portal = Box("Next Level Portal", startingArea.transform, new Vector3(1.5f, 1f, -8f), new Vector3(1f, 2f, 1f), true, null);
         portal.AddComponent<Animator>();
         Add<NextLevelPortalScript>(portal, ("nextLevelName", nextLevel));
 

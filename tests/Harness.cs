@@ -58,6 +58,6 @@ public abstract class Harness
         Vector3 position = target.transform.position;
         position.y = 0f;
         Player.transform.position = position - Vector3.forward * distance;
-        Player.transform.rotation = Quaternion.identity;
+        Player.transform.rotation = Quaternion.Euler(0f, 0f, 0f);
     }
 }

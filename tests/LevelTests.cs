@@ -14,9 +14,9 @@ public class LevelTests : Harness
         Start("Level_1");
         Type("move 0 1", "wait 0.5", "move 0 0", "look 0 -500", "wait 2");
         Assert.True(CameraSystem.position == Player.transform.position);
-        Assert.InRange(Vector3.Dot(CameraSystem.forward, Vector3.up), -0.91f, -0.90f);
+        Assert.InRange(CameraSystem.forward.y, -0.91f, -0.90f);
         Type("look 0 500", "wait 3");
-        Assert.InRange(Vector3.Dot(CameraSystem.forward, Vector3.up), 0.33f, 0.35f);
+        Assert.InRange(CameraSystem.forward.y, 0.33f, 0.35f);
         Type("look 500 0", "wait 0.5");
         Assert.True(CameraSystem.forward.x > 0.5f);
         Transform zoom = Object("Cam Zoom Pivot").transform;

@@ -17,7 +17,7 @@ namespace UnityEngine
         public static float timeScale = 1f;
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float time { get; private set; }
+        internal static float time { get; private set; }
 
         internal static void Advance()
         {
@@ -107,8 +107,7 @@ namespace UnityEngine
     public enum CursorLockMode
     {
         None,
-        Locked,
-        Confined
+        Locked
     }
 
     public static class Cursor

@@ -4,8 +4,6 @@ namespace UnityEngine.InputSystem
 {
     public enum InputActionPhase
     {
-        Disabled,
-        Waiting,
         Started,
         Performed,
         Canceled

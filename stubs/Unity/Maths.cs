@@ -62,7 +62,7 @@ namespace UnityEngine
         }
 
         public static Vector3 zero => new Vector3(0f, 0f, 0f);
-        public static Vector3 one => new Vector3(1f, 1f, 1f);
+        internal static Vector3 one => new Vector3(1f, 1f, 1f);
         public static Vector3 up => new Vector3(0f, 1f, 0f);
         public static Vector3 forward => new Vector3(0f, 0f, 1f);
         public static Vector3 right => new Vector3(1f, 0f, 0f);
@@ -91,11 +91,9 @@ namespace UnityEngine
             return a + (b - a) * t;
         }
 
-        public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
+        internal static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
 
-        public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
-
-        public static Vector3 Cross(Vector3 a, Vector3 b)
+        internal static Vector3 Cross(Vector3 a, Vector3 b)
         {
             return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
         }
@@ -105,7 +103,6 @@ namespace UnityEngine
         public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
         public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
         public static Vector3 operator *(float d, Vector3 a) => new Vector3(a.x * d, a.y * d, a.z * d);
-        public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
         public static bool operator ==(Vector3 a, Vector3 b) => (a - b).magnitude < 1e-5f;
         public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
 
@@ -129,7 +126,7 @@ namespace UnityEngine
             this.w = w;
         }
 
-        public static Quaternion identity => new Quaternion(0f, 0f, 0f, 1f);
+        internal static Quaternion identity => new Quaternion(0f, 0f, 0f, 1f);
 
         /// <summary>
         /// Rotates z degrees around z, then x around x, then y around y, as Unity does.
@@ -141,7 +138,7 @@ namespace UnityEngine
 
         public static Quaternion Euler(Vector3 euler) => Euler(euler.x, euler.y, euler.z);
 
-        public static Quaternion AngleAxis(float angle, Vector3 axis)
+        internal static Quaternion AngleAxis(float angle, Vector3 axis)
         {
             double half = angle * Math.PI / 360.0;
             Vector3 n = axis.normalized * (float)Math.Sin(half);
@@ -151,7 +148,7 @@ namespace UnityEngine
         /// <summary>
         /// The rotation whose forward is the given direction and whose up leans toward the given up.
         /// </summary>
-        public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
+        internal static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
         {
             Vector3 f = forward.normalized;
             if (f == Vector3.zero)
@@ -216,17 +213,6 @@ namespace UnityEngine
             this.b = b;
             this.a = a;
         }
-
-        public Color(float r, float g, float b) : this(r, g, b, 1f)
-        {
-        }
-
-        public static implicit operator Color32(Color c)
-        {
-            return new Color32(ToByte(c.r), ToByte(c.g), ToByte(c.b), ToByte(c.a));
-        }
-
-        private static byte ToByte(float value) => (byte)Math.Round(Mathf.Clamp(value, 0f, 1f) * 255f);
     }
 
     public struct Color32
@@ -243,8 +229,6 @@ namespace UnityEngine
             this.b = b;
             this.a = a;
         }
-
-        public static implicit operator Color(Color32 c) => new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
     }
 
     public static class Mathf
