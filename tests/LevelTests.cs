@@ -175,33 +175,33 @@ public class LevelTests : Harness
         UpgradeData upgrades = Find<UpgradeData>();
         PlayerStateMachine machine = Player.GetComponent<PlayerStateMachine>();
         Animator animator = Player.GetComponent<Animator>();
-        Upgrade upgrade = upgrades.GetRandomUpgrade_Large();
-        while (upgrade.attackingSpeed == 0f)
-        {
-            upgrade = upgrades.GetRandomUpgrade_Large();
-        }
-        Stats.ApplyUpgrade(upgrade);
+        Stats.ApplyUpgrade(Draw(upgrades.GetRandomUpgrade_Large, u => u.attackingSpeed != 0f));
         Assert.Equal(0.5f, Field<float>(machine, "attackingTime"));
         Assert.Equal(2f, animator.GetFloat("_attackSpeedMultiplier"));
         Assert.Equal(100f, Stats.GetMaxHealth());
-        while (upgrade.dashTime == 0f || upgrade.walkSpeed == 0f)
-        {
-            upgrade = upgrades.GetRandomUpgrade_Combination();
-        }
-        Stats.ApplyUpgrade(upgrade);
+        Stats.ApplyUpgrade(Draw(upgrades.GetRandomUpgrade_Combination, u => u.dashTime != 0f && u.walkSpeed != 0f));
         Assert.Equal(0.2f, Field<float>(machine, "dashTime"), 4);
         Assert.Equal(15f, Stats.GetWalkSpeed());
         Assert.Equal(3f, animator.GetFloat("_walkSpeedMultiplier"));
-        while (upgrade.walkSpeed >= 0f)
-        {
-            upgrade = upgrades.GetRandomUpgrade_Combination();
-        }
-        Stats.ApplyUpgrade(upgrade);
+        Stats.ApplyUpgrade(Draw(upgrades.GetRandomUpgrade_Combination, u => u.walkSpeed != 0f && u.dashSpeed != 0f));
         Assert.Equal(11.25f, Stats.GetWalkSpeed());
         Stats.AddDamage(50f);
-        Stats.ApplyUpgrade(upgrades.GetRandomUpgrade_Basic() is Upgrade basic && basic.maxHealth != 0f ? basic : new Upgrade(25f, 25f, 0f, 0f, 0f, 0f, 0f, 0f, 0f, ""));
+        Stats.ApplyUpgrade(Draw(upgrades.GetRandomUpgrade_Basic, u => u.maxHealth != 0f));
         Assert.Equal(125f, Stats.GetMaxHealth());
         Assert.Equal(75f, Stats.GetHealth());
+    }
+
+    private static Upgrade Draw(System.Func<Upgrade> pick, System.Predicate<Upgrade> wanted)
+    {
+        for (int i = 0; i < 100; i++)
+        {
+            Upgrade upgrade = pick();
+            if (wanted(upgrade))
+            {
+                return upgrade;
+            }
+        }
+        return null;
     }
 
     [Fact]
