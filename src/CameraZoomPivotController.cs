@@ -17,7 +17,8 @@ public class CameraZoomPivotController : MonoBehaviour
 
     public void ConfigureNoclip()
     {
-        // With noclip on, the main pivot's wall check masks nothing, so walls no longer pull the camera in.
+        // With noclip on, the main pivot's wall check masks nothing, so walls no longer pull the
+        // camera in.
         mainCameraPivot.GetComponent<CameraMainPivot>().mask = PlayerPrefs.GetInt("camera noclip") == 1 ? new LayerMask() : wallMask;
     }
 
