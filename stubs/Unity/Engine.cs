@@ -166,8 +166,6 @@ namespace UnityEngine
 
         public static void SetString(string key, string value) => Values[key] = value;
 
-        public static void DeleteAll() => Values.Clear();
-
         public static void Save()
         {
             string path = StandInHost.PlayerPrefsPath;

@@ -128,8 +128,6 @@ namespace UnityEngine
 
         public Transform transform => gameObject.transform;
 
-        public string tag => gameObject.tag;
-
         public override string name
         {
             get { return gameObject.name; }
@@ -143,16 +141,8 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
-        [SerializeField] private bool isEnabled = true;
-
         internal bool hasAwoken;
         internal bool hasStarted;
-
-        public bool enabled
-        {
-            get { return isEnabled; }
-            set { isEnabled = value; }
-        }
     }
 
     public class MonoBehaviour : Behaviour
@@ -165,11 +155,6 @@ namespace UnityEngine
         public Coroutine StartCoroutine(string methodName, object value)
         {
             return World.StartCoroutine(this, World.Call(this, methodName, new[] { value }, true) as IEnumerator);
-        }
-
-        public Coroutine StartCoroutine(IEnumerator routine)
-        {
-            return World.StartCoroutine(this, routine);
         }
     }
 

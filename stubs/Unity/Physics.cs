@@ -8,22 +8,14 @@ namespace UnityEngine
 {
     public abstract class Collider : Component
     {
-        [SerializeField] private bool isEnabled = true;
-
         public bool isTrigger;
-
-        public bool enabled
-        {
-            get { return isEnabled; }
-            set { isEnabled = value; }
-        }
 
         /// <summary>
         /// The lowest and highest corners of the box in world space.
         /// </summary>
         internal abstract (Vector3 min, Vector3 max) Bounds { get; }
 
-        internal bool IsLive => isEnabled && !isDestroyed && !gameObject.isPrefab && gameObject.activeInHierarchy;
+        internal bool IsLive => !isDestroyed && !gameObject.isPrefab && gameObject.activeInHierarchy;
 
         internal (Vector3 min, Vector3 max) Box(Vector3 localCenter, Vector3 localSize)
         {

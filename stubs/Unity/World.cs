@@ -230,7 +230,7 @@ namespace UnityEngine
 
         private static bool IsRunning(Behaviour behaviour)
         {
-            return behaviour.hasAwoken && !behaviour.isDestroyed && behaviour.enabled && behaviour.gameObject.activeInHierarchy;
+            return behaviour.hasAwoken && !behaviour.isDestroyed && behaviour.gameObject.activeInHierarchy;
         }
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
