@@ -76,8 +76,9 @@ public static class Scenes
         Menu(manager, new[] { play, continueButton, exit }, marker, true);
 
         GameObject helper = MakeUi("Controls Helper", canvas.transform, 200f, 100f, -300f);
-        helper.AddComponent<Image>();
-        Add<ControlsHelperScript>(helper, ("keyboardSprite", StandInHost.MakeSprite("Keyboard Controls")), ("joystickSprite", StandInHost.MakeSprite("Joystick Controls")));
+        Sprite joystickSprite = StandInHost.MakeSprite("Joystick Controls");
+        helper.AddComponent<Image>().sprite = joystickSprite;
+        Add<ControlsHelperScript>(helper, ("keyboardSprite", StandInHost.MakeSprite("Keyboard Controls")), ("joystickSprite", joystickSprite));
     }
 
     private static void Level(int number, string nextLevel)

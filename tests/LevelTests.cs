@@ -144,6 +144,7 @@ public class LevelTests : Harness
     {
         Start();
         Image image = Object("Controls Helper").GetComponent<Image>();
+        Assert.Same(Field<Sprite>(Find<ControlsHelperScript>(), "joystickSprite"), image.sprite);
         Type("look 1 0", "wait 0.02");
         Assert.Equal("Keyboard Controls", image.sprite.name);
         Type("dash pad", "wait 0.02");
