@@ -22,7 +22,7 @@ public class CameraMainPivot : MonoBehaviour
 
     void Update()
     {
-        Vector3 desiredCameraPos = transform.parent.TransformPoint(dollyDir * maxDist);
+        Vector3 desiredCameraPos = transform.parent.TransformPoint((Vector3.up * lookY) + dollyDir * maxDist);
         Vector3 parentPos = transform.parent.position + Vector3.up * lookY;
         Debug.DrawLine(parentPos, desiredCameraPos);
 

@@ -117,7 +117,7 @@ public class EnemyMovement : MonoBehaviour
     {
         // Only colliders on the "Obstacles" layer are hit. The rays are parallel to the facing and
         // offset sideways from the centre.
-        bool willCollideLeft = Physics.Raycast(transform.position - transform.right * (characterRadius + obstacleTolerance), transform.forward, characterRadius * 2, obstacleMask);
+        bool willCollideLeft = Physics.Raycast(transform.position - transform.right * (characterRadius + obstacleTolerance), transform.forward, characterRadius * 5, obstacleMask);
         bool willCollideRight = Physics.Raycast(transform.position + transform.right * (characterRadius + obstacleTolerance), transform.forward, characterRadius * 5, obstacleMask);
 
         // A hit on the left ray yaws positive and a hit on the right ray yaws negative. Each turn
@@ -131,7 +131,7 @@ public class EnemyMovement : MonoBehaviour
         {
             AvoidObstacle(0, turnSpeed);
         }
-        else
+        else if (!willCollideLeft)
         {
             // Do not avoid anything and just rotate towards target
             RotateTowardsTarget(turnSpeed);

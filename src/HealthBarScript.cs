@@ -30,15 +30,16 @@ public class HealthBarScript : MonoBehaviour
         // GetMaxHealth must be non-zero for this ratio.
         float newFraction = currentHealth / maxHealth;
 
-        // The bar moves lerpSpeed fractions per second and the number moves 100 times that in
-        // points. Both are clamped so they stop exactly at the current value. At 50 and 60 fps
-        // that is about 0.83 of the bar per frame.
+        // The bar moves lerpSpeed fractions per second and the number moves max health times that
+        // in points. Both are clamped so they stop exactly at the current value, and the number
+        // takes the current value once the bar rests. At 50 and 60 fps that is about 0.83 of the
+        // bar per frame.
         if (currentFraction > newFraction)
         {
             currentFraction -= lerpSpeed * Time.deltaTime;
             currentFraction = Mathf.Clamp(currentFraction, newFraction, 1.0f);
 
-            currentHealthDisplayed -= (lerpSpeed * 100.0f) * Time.deltaTime;
+            currentHealthDisplayed -= (lerpSpeed * maxHealth) * Time.deltaTime;
             currentHealthDisplayed = Mathf.Clamp(currentHealthDisplayed, currentHealth, maxHealth);
         }
         else if (currentFraction < newFraction)
@@ -46,8 +47,12 @@ public class HealthBarScript : MonoBehaviour
             currentFraction += lerpSpeed * Time.deltaTime;
             currentFraction = Mathf.Clamp(currentFraction, 0.0f, newFraction);
 
-            currentHealthDisplayed += (lerpSpeed * 100.0f) * Time.deltaTime;
+            currentHealthDisplayed += (lerpSpeed * maxHealth) * Time.deltaTime;
             currentHealthDisplayed = Mathf.Clamp(currentHealthDisplayed, 0.0f, currentHealth);
+        }
+        else
+        {
+            currentHealthDisplayed = currentHealth;
         }
 
         // Rounding up means any remaining fraction of a point still shows, so 0.2 displays as 1.

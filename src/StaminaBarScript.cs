@@ -45,9 +45,9 @@ public class StaminaBarScript : MonoBehaviour
             currentFraction -= lerpSpeed * Time.deltaTime;
             currentFraction = Mathf.Clamp(currentFraction, realFraction, 1.0f);
 
-            // The number moves 100 points per unit of fraction, which keeps it in step with the
-            // bar only while max stamina is 100.
-            currentStaminaDisplayed -= (lerpSpeed * 100.0f) * Time.deltaTime;
+            // The number moves max stamina points per unit of fraction, which keeps it in step
+            // with the bar.
+            currentStaminaDisplayed -= (lerpSpeed * maxStamina) * Time.deltaTime;
             // Clamping to the real value stops the animation from overshooting; the same holds for
             // the rising branch.
             currentStaminaDisplayed = Mathf.Clamp(currentStaminaDisplayed, currentStamina, maxStamina);
@@ -57,8 +57,12 @@ public class StaminaBarScript : MonoBehaviour
             currentFraction += lerpSpeed * Time.deltaTime;
             currentFraction = Mathf.Clamp(currentFraction, 0.0f, realFraction);
 
-            currentStaminaDisplayed += (lerpSpeed * 100.0f) * Time.deltaTime;
+            currentStaminaDisplayed += (lerpSpeed * maxStamina) * Time.deltaTime;
             currentStaminaDisplayed = Mathf.Clamp(currentStaminaDisplayed, 0.0f, currentStamina);
+        }
+        else
+        {
+            currentStaminaDisplayed = currentStamina;
         }
 
         // Rounding up keeps a nearly empty bar from reading 0 until stamina is truly 0.

@@ -103,6 +103,11 @@ public class BattleTests : Harness
         grunt.Spawn();
         Type("wait 0.5");
         Assert.True(grunt.transform.forward.x > 0.1f);
+        grunt.transform.position = new Vector3(-1.5f, 0f, 26f);
+        grunt.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
+        Player.transform.position = new Vector3(-1.5f, 0f, 20f);
+        Type("wait 0.1");
+        Assert.True(grunt.transform.forward.x < -0.1f);
     }
 
     [Fact]

@@ -58,6 +58,10 @@ public class LevelTests : Harness
         Assert.Equal(free, CameraDistance, 2);
         Type("noclip", "wait 2");
         Assert.True(CameraDistance < free - 1f);
+        Start("Level_1");
+        Object("Wall").transform.position = new Vector3(0f, 4f, -3.5f);
+        Type("wait 2");
+        Assert.True(CameraDistance < free - 1f);
     }
 
     [Fact]

@@ -104,6 +104,9 @@ public class PlayerTests : Harness
         Assert.InRange(((RectTransform)Object("Stamina Bar").transform).sizeDelta.x, 141f, 145f);
         Assert.Equal(100f, ((RectTransform)Object("Attack Indicator").transform).sizeDelta.x);
         Assert.Equal(60f, ((RectTransform)Object("Dash Indicator").transform).sizeDelta.x, 3);
+        Stats.UpgradeMaxHealth(100f);
+        Stats.RecoverHealth(200f);
+        Assert.Contains("texts: 200, ", Type("wait 0.1"));
     }
 
     [Fact]
