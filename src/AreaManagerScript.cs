@@ -50,7 +50,7 @@ public class AreaManagerScript : MonoBehaviour
         currentLevel = 1;
         areaNumberInLevel = 0;
         currentAreaScript = currentArea.GetComponent<AreaScript>();
-        player = GameObject.FindWithTag("Player").gameObject;
+        player = GameObject.FindWithTag("Player");
     }
 
     /// <summary>

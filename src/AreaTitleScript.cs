@@ -34,7 +34,6 @@ public class AreaTitleScript : MonoBehaviour
         if(timer > displayTime && timer < displayTime + hideTime)
         {
             float n = (timer - displayTime) / hideTime;
-            float radicand = Mathf.Pow(n, 3);
             float alpha = Mathf.Lerp(255f, 0f, n);
 
             levelTitleText.faceColor = new Color32(initColor.r, initColor.g, initColor.b, (byte)alpha);
@@ -42,7 +41,7 @@ public class AreaTitleScript : MonoBehaviour
         
         if(timer > displayTime + hideTime)
         {
-            levelTitleText.faceColor = new Color32(initColor.r, initColor.g, initColor.b, (byte)0);
+            levelTitleText.faceColor = new Color32(initColor.r, initColor.g, initColor.b, 0);
             // Destroys the parent, so the title must sit under a container that can go with it.
             Destroy(transform.parent.gameObject);
         }

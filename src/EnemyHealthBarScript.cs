@@ -39,7 +39,7 @@ public class EnemyHealthBarScript : MonoBehaviour
         transform.position = enemyStatsData.transform.position + Vector3.up * healthbarHeight;
 
         // Faces the same way the camera system faces, so every bar stays parallel to the view.
-        transform.LookAt(transform.position + cameraPivotTransform.transform.rotation * Vector3.forward, cameraPivotTransform.transform.rotation * Vector3.up);
+        transform.LookAt(transform.position + cameraPivotTransform.rotation * Vector3.forward, cameraPivotTransform.rotation * Vector3.up);
     }
 
     public void Spawn(StatsData parentStatsData, float heightOverParent, bool isBoss)

@@ -56,7 +56,7 @@ public class HealthBarScript : MonoBehaviour
         }
 
         // Rounding up means any remaining fraction of a point still shows, so 0.2 displays as 1.
-        int roundedHealth = (int)(Mathf.Ceil(currentHealthDisplayed));
+        int roundedHealth = (int)Mathf.Ceil(currentHealthDisplayed);
         if (roundedHealth < 0) roundedHealth = 0;
         
         // Only the width scales, relative to the width recorded in Awake.

@@ -13,7 +13,7 @@ public class LookAtCameraScript : MonoBehaviour
     {
         // Copies the camera pivot's orientation rather than looking at it, so every bar stays
         // parallel to the view.
-        transform.LookAt(transform.position + cameraPivotTransform.transform.rotation * Vector3.forward, cameraPivotTransform.transform.rotation * Vector3.up);
+        transform.LookAt(transform.position + cameraPivotTransform.rotation * Vector3.forward, cameraPivotTransform.rotation * Vector3.up);
     }
 
     public void DestroySelf()

@@ -47,7 +47,7 @@ public class PlayerMovement : MonoBehaviour
         characterController=GetComponent<CharacterController>();
         // Movement is taken from this pivot rather than the camera itself, so its forward and
         // right are flattened before use.
-        cameraPivotTransform=GameObject.FindWithTag("Camera System").transform.Find("Cam Main Pivot/Cam Zoom Pivot").transform;
+        cameraPivotTransform=GameObject.FindWithTag("Camera System").transform.Find("Cam Main Pivot/Cam Zoom Pivot");
         if(isDebug){
             debugTargetSphereTransform.gameObject.SetActive(true);
         }else{
