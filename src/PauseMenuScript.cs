@@ -13,7 +13,7 @@ public class PauseMenuScript : MonoBehaviour
     private PauseScreenController pauseScreenController;
     private SpeedrunController speedrunController;
     private FastModeController fastModeController;
-    private UITextboxController fastTravelText;
+    private UITextboxController fastModeText;
 
     /// <summary>
     /// Sets sceneLoaderScript and the other controllers.
@@ -26,7 +26,7 @@ public class PauseMenuScript : MonoBehaviour
         speedrunController = persistentObject.GetComponent<SpeedrunController>();
         fastModeController = persistentObject.GetComponent<FastModeController>();
         // The button label path must match the pause menu hierarchy or Awake fails.
-        fastTravelText = transform.Find("Fast Mode Button/Text (TMP)").GetComponent<UITextboxController>();
+        fastModeText = transform.Find("Fast Mode Button/Text (TMP)").GetComponent<UITextboxController>();
 
         // Sets the label at start so it matches the saved setting.
         UpdateFastButtonText();
@@ -67,8 +67,8 @@ public class PauseMenuScript : MonoBehaviour
         if (PlayerPrefs.HasKey("fast mode"))
         {
             // Stored 0 means off and any other value means on.
-            if (PlayerPrefs.GetInt("fast mode") == 0) fastTravelText.ChangeText("Fast Mode: Off");
-            else fastTravelText.ChangeText("Fast Mode: On");
+            if (PlayerPrefs.GetInt("fast mode") == 0) fastModeText.ChangeText("Fast Mode: Off");
+            else fastModeText.ChangeText("Fast Mode: On");
         }
     }
 }

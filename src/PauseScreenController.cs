@@ -27,12 +27,12 @@ public class PauseScreenController : MonoBehaviour
 
     TextMeshProUGUI pauseText;
     GameObject pauseMenu;
-    Image giveupButtonImage;
-    Image retryButtonImage;
+    Image continueButtonImage;
+    Image quitLevelButtonImage;
     Image fastModeButtonImage;
     Image buttonMarkerImage;
-    TextMeshProUGUI giveupText;
-    TextMeshProUGUI retryText;
+    TextMeshProUGUI continueText;
+    TextMeshProUGUI quitLevelText;
     TextMeshProUGUI fastModeText;
     SpeedrunController speedrunController;
 
@@ -46,23 +46,23 @@ public class PauseScreenController : MonoBehaviour
         // The pause text starts hidden and has its alpha set only during the fades.
         pauseText.gameObject.SetActive(false);
         pauseMenu = transform.Find("Pause Menu").gameObject;
-        giveupButtonImage = pauseMenu.transform.Find("Continue Button").GetComponent<Image>();
-        retryButtonImage = pauseMenu.transform.Find("Quit Level Button").GetComponent<Image>();
+        continueButtonImage = pauseMenu.transform.Find("Continue Button").GetComponent<Image>();
+        quitLevelButtonImage = pauseMenu.transform.Find("Quit Level Button").GetComponent<Image>();
         fastModeButtonImage = pauseMenu.transform.Find("Fast Mode Button").GetComponent<Image>();
         buttonMarkerImage = pauseMenu.transform.Find("Selected Marker").GetComponent<Image>();
 
         // Sets alpha values to zero.
-        giveupButtonImage.color = new Color(giveupButtonImage.color.r, giveupButtonImage.color.g, giveupButtonImage.color.b, alpha);
-        retryButtonImage.color = new Color(retryButtonImage.color.r, retryButtonImage.color.g, retryButtonImage.color.b, alpha);
+        continueButtonImage.color = new Color(continueButtonImage.color.r, continueButtonImage.color.g, continueButtonImage.color.b, alpha);
+        quitLevelButtonImage.color = new Color(quitLevelButtonImage.color.r, quitLevelButtonImage.color.g, quitLevelButtonImage.color.b, alpha);
         fastModeButtonImage.color = new Color(fastModeButtonImage.color.r, fastModeButtonImage.color.g, fastModeButtonImage.color.b, alpha);
         buttonMarkerImage.color = new Color(buttonMarkerImage.color.r, buttonMarkerImage.color.g, buttonMarkerImage.color.b, alpha);
 
-        giveupText = giveupButtonImage.transform.Find("Text (TMP)").GetComponent<TextMeshProUGUI>();
-        retryText = retryButtonImage.transform.Find("Text (TMP)").GetComponent<TextMeshProUGUI>();
+        continueText = continueButtonImage.transform.Find("Text (TMP)").GetComponent<TextMeshProUGUI>();
+        quitLevelText = quitLevelButtonImage.transform.Find("Text (TMP)").GetComponent<TextMeshProUGUI>();
         fastModeText = fastModeButtonImage.transform.Find("Text (TMP)").GetComponent<TextMeshProUGUI>();
 
-        giveupText.faceColor = new Color32(giveupText.faceColor.r, giveupText.faceColor.g, giveupText.faceColor.b, (byte)alpha);
-        retryText.faceColor = new Color32(retryText.faceColor.r, retryText.faceColor.g, retryText.faceColor.b, (byte)alpha);
+        continueText.faceColor = new Color32(continueText.faceColor.r, continueText.faceColor.g, continueText.faceColor.b, (byte)alpha);
+        quitLevelText.faceColor = new Color32(quitLevelText.faceColor.r, quitLevelText.faceColor.g, quitLevelText.faceColor.b, (byte)alpha);
         fastModeText.faceColor = new Color32(fastModeText.faceColor.r, fastModeText.faceColor.g, fastModeText.faceColor.b, (byte)alpha);
     }
 
@@ -107,11 +107,11 @@ public class PauseScreenController : MonoBehaviour
             // Peaks at 230 of 255, leaving the overlay slightly see-through.
             alpha = Mathf.Lerp(0, 230, progress);
             pauseText.faceColor = new Color32(pauseText.faceColor.r, pauseText.faceColor.g, pauseText.faceColor.b, (byte)alpha);
-            giveupButtonImage.color = new Color(giveupButtonImage.color.r, giveupButtonImage.color.g, giveupButtonImage.color.b, alpha / 255);
-            retryButtonImage.color = new Color(retryButtonImage.color.r, retryButtonImage.color.g, retryButtonImage.color.b, alpha / 255);
+            continueButtonImage.color = new Color(continueButtonImage.color.r, continueButtonImage.color.g, continueButtonImage.color.b, alpha / 255);
+            quitLevelButtonImage.color = new Color(quitLevelButtonImage.color.r, quitLevelButtonImage.color.g, quitLevelButtonImage.color.b, alpha / 255);
             fastModeButtonImage.color = new Color(fastModeButtonImage.color.r, fastModeButtonImage.color.g, fastModeButtonImage.color.b, alpha / 255);
-            giveupText.faceColor = new Color32(giveupText.faceColor.r, giveupText.faceColor.g, giveupText.faceColor.b, (byte)alpha);
-            retryText.faceColor = new Color32(retryText.faceColor.r, retryText.faceColor.g, retryText.faceColor.b, (byte)alpha);
+            continueText.faceColor = new Color32(continueText.faceColor.r, continueText.faceColor.g, continueText.faceColor.b, (byte)alpha);
+            quitLevelText.faceColor = new Color32(quitLevelText.faceColor.r, quitLevelText.faceColor.g, quitLevelText.faceColor.b, (byte)alpha);
             fastModeText.faceColor = new Color32(fastModeText.faceColor.r, fastModeText.faceColor.g, fastModeText.faceColor.b, (byte)alpha);
             // The last step can pass displayTime, so progress can go past 1 and alpha past 230.
             yield return null;
@@ -154,11 +154,11 @@ public class PauseScreenController : MonoBehaviour
             // The same ease-out runs in reverse: the fade is quickest at first and slows toward 0.
             alpha = Mathf.Lerp(230, 0, progress);
             pauseText.faceColor = new Color32(pauseText.faceColor.r, pauseText.faceColor.g, pauseText.faceColor.b, (byte)alpha);
-            giveupButtonImage.color = new Color(giveupButtonImage.color.r, giveupButtonImage.color.g, giveupButtonImage.color.b, alpha / 255);
-            retryButtonImage.color = new Color(retryButtonImage.color.r, retryButtonImage.color.g, retryButtonImage.color.b, alpha / 255);
+            continueButtonImage.color = new Color(continueButtonImage.color.r, continueButtonImage.color.g, continueButtonImage.color.b, alpha / 255);
+            quitLevelButtonImage.color = new Color(quitLevelButtonImage.color.r, quitLevelButtonImage.color.g, quitLevelButtonImage.color.b, alpha / 255);
             fastModeButtonImage.color = new Color(fastModeButtonImage.color.r, fastModeButtonImage.color.g, fastModeButtonImage.color.b, alpha / 255);
-            giveupText.faceColor = new Color32(giveupText.faceColor.r, giveupText.faceColor.g, giveupText.faceColor.b, (byte)alpha);
-            retryText.faceColor = new Color32(retryText.faceColor.r, retryText.faceColor.g, retryText.faceColor.b, (byte)alpha);
+            continueText.faceColor = new Color32(continueText.faceColor.r, continueText.faceColor.g, continueText.faceColor.b, (byte)alpha);
+            quitLevelText.faceColor = new Color32(quitLevelText.faceColor.r, quitLevelText.faceColor.g, quitLevelText.faceColor.b, (byte)alpha);
             fastModeText.faceColor = new Color32(fastModeText.faceColor.r, fastModeText.faceColor.g, fastModeText.faceColor.b, (byte)alpha);
             yield return null;
         }
