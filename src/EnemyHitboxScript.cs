@@ -18,11 +18,11 @@ public class EnemyHitboxScript : MonoBehaviour
             float damage = otherHurtboxData.GetAttackDamage();
             float impulse = otherHurtboxData.GetAttackImpulse();
 
-            // pushDir holds the hurtbox's world position with its height zeroed. TryToGetHurt
-            // receives that point as it is.
-            Vector3 pushDir = other.transform.position;
-            pushDir.y = 0f;
-            enemyStateMachine.TryToGetHurt(damage, impulse, pushDir);
+            // The hurtbox's world position with its height zeroed. TryToGetHurt receives that point
+            // as it is.
+            Vector3 collisionPoint = other.transform.position;
+            collisionPoint.y = 0f;
+            enemyStateMachine.TryToGetHurt(damage, impulse, collisionPoint);
         }
     }
 }

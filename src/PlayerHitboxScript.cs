@@ -27,11 +27,11 @@ public class PlayerHitboxScript : MonoBehaviour
             float attackImpulse = attackData.GetAttackImpulse();
             // Passes the attacker's world position, flattened to the ground plane, not a
             // normalized direction.
-            Vector3 impulseDirection = other.transform.position;
-            impulseDirection.y = 0;
+            Vector3 collisionPoint = other.transform.position;
+            collisionPoint.y = 0;
 
             // The method name suggests the state machine can still refuse the hit.
-            playerStateMachine.TryToGetHurt(attackDamage, attackImpulse, impulseDirection);
+            playerStateMachine.TryToGetHurt(attackDamage, attackImpulse, collisionPoint);
         }
     }
 }
