@@ -62,10 +62,10 @@ public class PlayerStateMachine : MonoBehaviour
         musicPlayerScript = GameObject.FindWithTag("Music Player").GetComponent<MusicPlayerScript>();
         audioSource=GetComponent<AudioSource>();
         speedrunController = GameObject.FindWithTag("Persistent Container").GetComponent<SpeedrunController>();
-        var tempVolume = GameObject.FindWithTag("Saturation Volume").GetComponent<UnityEngine.Rendering.Volume>();
+        var saturationVolume = GameObject.FindWithTag("Saturation Volume").GetComponent<UnityEngine.Rendering.Volume>();
         // When the volume has no tonemapper, toneMapper stays null and the hurt flash coroutine
         // fails on its first access.
-        if(tempVolume.profile.TryGet<TonemapperVolume>(out TonemapperVolume volumeTonemapper)){
+        if(saturationVolume.profile.TryGet<TonemapperVolume>(out TonemapperVolume volumeTonemapper)){
             toneMapper=volumeTonemapper;
         }
     }
